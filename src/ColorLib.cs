@@ -326,19 +326,19 @@ namespace AlraLio.ColorMath
 		public static extern void SetHiFiConstants(double[] dCenterWavelengths, double[] dRedWeights, double[] dGreenWeights, double[] dBlueWeights);
 
 		[DllImport(m_strDllFileName, EntryPoint="GetHiFiConstants", CharSet=CharSet.Unicode, ExactSpelling=true, CallingConvention=CallingConvention.StdCall)]
-		public static extern void GetHiFiConstants(ref double[] dCenterWavelen, ref double[] dRedWeights, ref double[] dGreenWeights, ref double[] dBlueWeights);
+		public static extern void GetHiFiConstants([MarshalAs(UnmanagedType.LPArray, SizeConst=31)] ref double[] dCenterWavelen, [MarshalAs(UnmanagedType.LPArray, SizeConst=31)] ref double[] dRedWeights, [MarshalAs(UnmanagedType.LPArray, SizeConst=31)] ref double[] dGreenWeights, [MarshalAs(UnmanagedType.LPArray, SizeConst=31)] ref double[] dBlueWeights);
 
 		[DllImport(m_strDllFileName, EntryPoint="SetHexachromeConstants", CharSet=CharSet.Unicode, ExactSpelling=true, CallingConvention=CallingConvention.StdCall)]
 		public static extern void SetHexachromeConstants(double[] dCenterWavelen, double[] dWeight1, double[] dWeight2);
 
 		[DllImport(m_strDllFileName, EntryPoint="GetHexachromeConstants", CharSet=CharSet.Unicode, ExactSpelling=true, CallingConvention=CallingConvention.StdCall)]
-		public static extern void GetHexachromeConstants(ref double[] dCenterWavelen, ref double[] dWeight1, ref double[] dWeight2);
+		public static extern void GetHexachromeConstants([MarshalAs(UnmanagedType.LPArray, SizeConst=31)] ref double[] dCenterWavelen, [MarshalAs(UnmanagedType.LPArray, SizeConst=31)] ref double[] dWeight1, [MarshalAs(UnmanagedType.LPArray, SizeConst=31)] ref double[] dWeight2);
 
 		/// <summary>
 		/// tMaxInfos goes by ref as an array of structs; the count is an int passed by value.
 		/// </summary>
 		[DllImport(m_strDllFileName, EntryPoint="FindMaxDensityPoints", CharSet=CharSet.Unicode, ExactSpelling=true, CallingConvention=CallingConvention.StdCall)]
-		public static extern bool FindMaxDensityPoints(double[] dRefls, ref ColorEnumerations.ColorStructs.MAXDENINFO[] tMaxInfos, [Out]int iNum);
+		public static extern bool FindMaxDensityPoints(double[] dRefls, [MarshalAs(UnmanagedType.LPArray, SizeParamIndex=2)] ref ColorEnumerations.ColorStructs.MAXDENINFO[] tMaxInfos, [Out]int iNum);
 
 		/// <summary>
 		/// Returns the chosen wavelength as an int, not a success flag.
