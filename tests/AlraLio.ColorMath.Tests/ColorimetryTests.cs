@@ -6,12 +6,12 @@ using System;
 using AlraLio.ColorEnumerations;
 using Xunit;
 
+using static AlraLio.ColorMath.Tests.Coordinates;
+
 namespace AlraLio.ColorMath.Tests
 {
 	public class ColorimetryTests
 	{
-		private static ColorStructs.CIELABCOORD Lab(double L, double a, double b) => new ColorStructs.CIELABCOORD { L = L, a = a, b = b };
-
 		[Fact]
 		public void SpectrumToColour()
 		{

@@ -6,6 +6,8 @@ using System;
 using AlraLio.ColorEnumerations;
 using Xunit;
 
+using static AlraLio.ColorMath.Tests.Coordinates;
+
 namespace AlraLio.ColorMath.Tests
 {
 	public class PrintTests
@@ -13,8 +15,6 @@ namespace AlraLio.ColorMath.Tests
 		private const EDensityStatus T = EDensityStatus.STATUS_T;
 
 		private static double[][] Inks => new[] { Spectra.Cyan, Spectra.Magenta, Spectra.Yellow };
-
-		private static ColorStructs.CIELABCOORD Lab(double L, double a, double b) => new ColorStructs.CIELABCOORD { L = L, a = a, b = b };
 
 		[Fact]
 		public void Overprint()

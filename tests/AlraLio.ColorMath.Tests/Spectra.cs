@@ -1,8 +1,9 @@
 /*
- * Made-up sample spectra (31 values, 360 nm to 750 nm) shared by the tests.
+ * Made-up sample spectra (31 values, 360 nm to 750 nm) and coordinates shared by the tests.
  */
 using System;
 
+using AlraLio.ColorEnumerations;
 using Xunit;
 
 // Some tests set the engine's global constants, so the test classes run one after another.
@@ -34,5 +35,13 @@ namespace AlraLio.ColorMath.Tests
 		internal static double[] Magenta => Band(500, 590, 0.08, 0.85);
 		/// <summary>Absorbs blue.</summary>
 		internal static double[] Yellow => Band(360, 490, 0.06, 0.88);
+	}
+
+	/// <summary>
+	/// Builds sample coordinates.
+	/// </summary>
+	internal static class Coordinates
+	{
+		internal static ColorStructs.CIELABCOORD Lab(double L, double a, double b) => new ColorStructs.CIELABCOORD { L = L, a = a, b = b };
 	}
 }
