@@ -10,11 +10,9 @@ namespace AlraLio.ColorMath.Tests
 {
 	public class ToolsTests
 	{
-		private static ColorStructs.CIELCHCOORD LCh(double L, double C, double h) => new ColorStructs.CIELCHCOORD(L, C, h);
-
 		private static bool IsChromatic(double L, double C)
 		{
-			ColorStructs.CIELCHCOORD lch = LCh(L, C, 120);
+			ColorStructs.CIELCHCOORD lch = new ColorStructs.CIELCHCOORD(L, C, 120);
 			return ColorLib.IsChromaticLCH(ref lch);
 		}
 
