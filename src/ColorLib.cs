@@ -1231,8 +1231,13 @@ namespace AlraLio.ColorMath
 			double	dLBarP = (dLStd + dLTrial) / 2;
 			// Mean of the primed chromas; it drives dSC, dSH and the rotation term.
 			double	dCBarP = (dCabStdP + dCabTrialP) / 2;
-			// Mean hue is the plain average of the two hue angles as computed above.
+			// Mean hue is the average of the two hue angles, taken the short way round the circle:
+			// hues of 350 and 10 give 0, not 180.
 			double	dHBarP = (dHabStdP + dHabTrialP) / 2;
+			if (Math.Abs(dHabStdP - dHabTrialP) > 180)
+			{
+				dHBarP += (dHBarP < 180) ? 180 : -180;
+			}
 
 			// The polynomial T below is a special correction to account for the unusual behavior 
 			// of human vision in the vicinity of the blue region in CIELAB 

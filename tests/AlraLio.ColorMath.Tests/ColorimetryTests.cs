@@ -93,6 +93,9 @@ namespace AlraLio.ColorMath.Tests
 			// A pair of Sharma, Wu and Dalal's CIEDE2000 test data.
 			ColorStructs.CIELABCOORD labSharma1 = Lab(60.2574, -34.0099, 36.2677), labSharma2 = Lab(60.4626, -34.1751, 39.4387);
 			Assert.Equal(1.2644, ColorLib.LabToDE2000(ref labSharma2, ref labSharma1, 1, 1, 1), 4);
+			// Hues on either side of zero degrees: their mean lies near zero, not near 180.
+			ColorStructs.CIELABCOORD labRed1 = Lab(50, 2.5, 0), labRed2 = Lab(50, 3.1736, 0.5854);
+			Assert.Equal(1.0000, ColorLib.LabToDE2000(ref labRed2, ref labRed1, 1, 1, 1), 4);
 
 			ColorStructs.CIELABCOORD labCyan = ColorLib.ReflToCIELab(Spectra.Cyan, EIllumObs.D50_2);
 			ColorStructs.CIELABCOORD labPaper = ColorLib.ReflToCIELab(Spectra.Paper, EIllumObs.D50_2);
