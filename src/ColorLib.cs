@@ -374,7 +374,7 @@ namespace AlraLio.ColorMath
 		{
 			// The resource key is the prefix followed by the enum value plus one, so a status with
 			// value 0 is looked up as IDS_STATUS_NAME_1.
-			return (string)GetResource("IDS_STATUS_NAME_", (int)eStatus);
+			return GetResource("IDS_STATUS_NAME_", (int)eStatus);
 		}
 
 		/// <summary>
@@ -397,7 +397,7 @@ namespace AlraLio.ColorMath
 		public static string GetResponseName(AlraLio.ColorEnumerations.EDensityResponse eResponse)
 		{
 			// Same one-based key scheme as GetStatusName, with the IDS_RESPONSE_NAME_ prefix.
-			return (string)GetResource("IDS_RESPONSE_NAME_", (int)eResponse);
+			return GetResource("IDS_RESPONSE_NAME_", (int)eResponse);
 		}
 		#endregion
 
@@ -1582,10 +1582,9 @@ namespace AlraLio.ColorMath
 			// Index 0 gives suffix 1 and index 4 gives suffix 5.
 			string strKey = strKeyBase + (iIndex+1).ToString();
 
-			ResourceManager manager;
 			// A new ResourceManager is created on every call, using ColorLib's full type name as
 			// the resource base name.
-			manager = new ResourceManager(typeof(ColorLib));
+			ResourceManager manager = new ResourceManager(typeof(ColorLib));
 			// GetObject uses the current UI culture and returns null for a key it does not find,
 			// so an unknown enum value gives a null name rather than an exception.
 			return (string)manager.GetObject(strKey);
