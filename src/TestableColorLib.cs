@@ -1,9 +1,6 @@
 /*
  * Implements IColorLib by forwarding reflectance-to-density conversions to the static ColorLib.
  */
-using System;
-using System.Diagnostics.CodeAnalysis;
-
 using AlraLio.ColorEnumerations;
 
 namespace AlraLio.ColorMath
